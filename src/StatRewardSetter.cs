@@ -56,8 +56,7 @@ public class StatRewardSetter : MonoBehaviour
     {
         label.text = stat.ToString();
         string formato = stat.ToString().ToLower();
-        // string.Replace returns a new string, so formato stays all lowercase.
-        formato.Replace(formato[0].ToString(), formato[0].ToString().ToUpper());
+        formato = formato.Replace(formato[0].ToString(), formato[0].ToString().ToUpper());
         icon.sprite = Resources.Load<Sprite>("UIReferences/" + formato);
     }
 
@@ -65,7 +64,7 @@ public class StatRewardSetter : MonoBehaviour
     {
         rewardLabel.text = stat.ToString();
         string formato = stat.ToString().ToLower();
-        formato.Replace(formato[0].ToString(), formato[0].ToString().ToUpper());
+        formato = formato.Replace(formato[0].ToString(), formato[0].ToString().ToUpper());
         rewardIcon.sprite = Resources.Load<Sprite>("UIReferences/" + formato);
 
         rewardPanel.SetActive(true);
