@@ -19,10 +19,14 @@ public static class Program
     public static readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
     public static readonly Dictionary<string, UnityEngine.Object> assets = new Dictionary<string, UnityEngine.Object>();
 
+    static Program()
+    {
+        SceneManager.sceneLoaded += LoadRace;
+    }
+
     public static void Main(string[] args)
     {
         if (args.Length > 0) Application.persistentDataPath = args[0];
-        SceneManager.sceneLoaded += LoadRace;
         LoadMenu();
         Engine.RunFrame();
 
