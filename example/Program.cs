@@ -145,6 +145,16 @@ public static class Program
         return Add<Button>(name, parent);
     }
 
+    static ItemArrowSetter Selector(string name, List<ItemInfo> items, GameObject parent)
+    {
+        GameObject selector = New(name + "Selector", parent);
+        ItemArrowSetter arrows = selector.AddComponent<ItemArrowSetter>();
+        arrows.items = items;
+        arrows.previousArrow = NewButton(name + "Previous", selector, "<");
+        arrows.nextArrow = NewButton(name + "Next", selector, ">");
+        return arrows;
+    }
+
     static List<T> List<T>(int count, Func<int, T> make)
     {
         return Enumerable.Range(0, count).Select(make).ToList();
@@ -207,23 +217,17 @@ public static class Program
         Add<StageManager>("Gui", menu).stages = stages;
 
         // Selectors, before ItemSetter and the rider model that read them.
-        GameObject bikeSelector = New("BikeSelector", menu);
-        ItemArrowSetter bikeArrows = Add<ItemArrowSetter>("BikeSelector", menu);
-        bikeArrows.items = bikes;
-        bikeArrows.previousArrow = NewButton("BikePrevious", bikeSelector, "<");
-        bikeArrows.nextArrow = NewButton("BikeNext", bikeSelector, ">");
-        StatsBarSetters bars = Add<StatsBarSetters>("BikeSelector", menu);
+        ItemArrowSetter bikeArrows = Selector("Bike", bikes, menu);
+        GameObject bikeSelector = bikeArrows.gameObject;
+        StatsBarSetters bars = bikeSelector.AddComponent<StatsBarSetters>();
         bars.car = bikeArrows;
         bars.statNames = List(3, i => Label("StatName" + i, bikeSelector));
         bars.statBars = List(3, i => Add<Image>("StatBar" + i, bikeSelector));
         bars.baseStatBars = List(3, i => Add<Image>("BaseStatBar" + i, bikeSelector));
 
-        GameObject riderSelector = New("RiderSelector", menu);
-        ItemArrowSetter riderArrows = Add<ItemArrowSetter>("RiderSelector", menu);
-        riderArrows.items = riders;
-        riderArrows.previousArrow = NewButton("RiderPrevious", riderSelector, "<");
-        riderArrows.nextArrow = NewButton("RiderNext", riderSelector, ">");
-        SkinArrowSetter skinArrows = Add<SkinArrowSetter>("RiderSelector", menu);
+        ItemArrowSetter riderArrows = Selector("Rider", riders, menu);
+        GameObject riderSelector = riderArrows.gameObject;
+        SkinArrowSetter skinArrows = riderSelector.AddComponent<SkinArrowSetter>();
         skinArrows.item = riderArrows;
         skinArrows.riderMat = Asset(new Material { name = "RiderMat" });
         skinArrows.render = Add<Image>("RiderRender", riderSelector);
