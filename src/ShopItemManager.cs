@@ -14,11 +14,12 @@ public class ShopItemManager : MonoBehaviour
         get { return SerializationManager.ReadFileString("cardId_" + id, string.Empty); }
         set
         {
-            // Moves the card event subscriptions from the old card to the new one.
+            // Moves the card event subscriptions from the old card to the new one; a disabled slot
+            // subscribes in OnEnable.
             if (SerializationManager.ReadFileString("cardId_" + id, string.Empty) != string.Empty) Unsuscribe(GuiManager.GetCardById(SerializationManager.ReadFileString("cardId_" + id, string.Empty)));
 
             SerializationManager.SaveFile("cardId_" + id, value);
-            Suscribe(GuiManager.GetCardById(value));
+            if (isActiveAndEnabled) Suscribe(GuiManager.GetCardById(value));
         }
     }
 

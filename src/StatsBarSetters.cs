@@ -18,11 +18,13 @@ public class StatsBarSetters : MonoBehaviour
     void OnEnable()
     {
         car.OnChangeItem += SetSkin;
+        SuscribeCards();
     }
 
     void OnDisable()
     {
         car.OnChangeItem -= SetSkin;
+        UnsuscribeCards();
     }
 
     void SetSkin()

@@ -83,6 +83,17 @@ public class MenuTests
 
         RunOutClock("Shop");
         Assert.Equal(3, Tile(0).currentStock);
+
+        // A restock while the slot is disabled leaves it subscribed once, and only while enabled.
+        int changes = 0;
+        Program.objects["Tile0"].SetActive(false);
+        RunOutClock("Shop");
+        Program.objects["Tile0"].SetActive(true);
+        Tile(0).OnChangeProperties += () => changes++;
+        GuiManager.GetCardById(Tile(0).cardId).amount++;
+        Program.objects["Tile0"].SetActive(false);
+        GuiManager.GetCardById(Tile(0).cardId).amount++;
+        Assert.Equal(1, changes);
     }
 
     [Fact]
@@ -267,6 +278,14 @@ public class MenuTests
         Card("Bike1SPEED").level = 3;
         Assert.Equal(0.6f, Image("StatBar0").fillAmount, 3);
         Assert.Equal(0.4f, Image("BaseStatBar0").fillAmount, 3);
+
+        // A disabled panel stops following card levels and resumes once enabled.
+        Program.objects["BikeSelector"].SetActive(false);
+        Card("Bike1SPEED").level = 4;
+        Assert.Equal(0.6f, Image("StatBar0").fillAmount, 3);
+        Program.objects["BikeSelector"].SetActive(true);
+        Card("Bike1SPEED").level = 5;
+        Assert.Equal(0.8f, Image("StatBar0").fillAmount, 3);
 
         Click("BikeNext");
         Card("Bike2ACCEL").level = 5;

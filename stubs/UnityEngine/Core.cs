@@ -124,6 +124,11 @@ namespace UnityEngine
         internal bool started;
         internal bool active;
 
+        public bool isActiveAndEnabled
+        {
+            get { return active; }
+        }
+
         internal void Enable()
         {
             if (!awake)
