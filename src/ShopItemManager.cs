@@ -16,7 +16,7 @@ public class ShopItemManager : MonoBehaviour
         {
             // Moves the card event subscriptions from the old card to the new one; a disabled slot
             // subscribes in OnEnable.
-            if (SerializationManager.ReadFileString("cardId_" + id, string.Empty) != string.Empty) Unsuscribe(GuiManager.GetCardById(SerializationManager.ReadFileString("cardId_" + id, string.Empty)));
+            if (cardId != string.Empty) Unsuscribe(GuiManager.GetCardById(cardId));
 
             SerializationManager.SaveFile("cardId_" + id, value);
             if (isActiveAndEnabled) Suscribe(GuiManager.GetCardById(value));

@@ -54,7 +54,7 @@ public class ShopItemSetter : MonoBehaviour
         amount.text = currentCard.amount + "/" + currentCard.GetRequiredAmount();
 
         // Share of the level-up requirement already owned, e.g. 3 of 10 cards gives 0.3.
-        bar.fillAmount = (float)currentCard.amount / (float)currentCard.GetRequiredAmount();
+        bar.fillAmount = (float)currentCard.amount / currentCard.GetRequiredAmount();
         price.text = shopItem.GetCurrentPriceForOneCard().ToString();
     }
 

@@ -181,8 +181,7 @@ public class SlotManager : MonoBehaviour
     public int CalculatePriceToOpenNow()
     {
         // One premium coin per remaining minute, rounded, e.g. 90.4 minutes cost 90.
-        int priceToOpen = Convert.ToInt32(clock.timeLeft.TotalMinutes);
-        return priceToOpen;
+        return Convert.ToInt32(clock.timeLeft.TotalMinutes);
     }
 
     void InitClock()
