@@ -51,25 +51,25 @@ public class StatsBarSetters : MonoBehaviour
                 // Bar i reads cards[i], so the card order has to match bars 0 speed, 1 brakes, 2
                 // accel. Card level 1 adds nothing: speed 4 with level 3 fills (3-1+4)/10 = 0.6.
                 case 0:
-                    statBars[i].fillAmount = (currentItem.unlocked ?
+                    statBars[i].fillAmount = currentItem.unlocked ?
                         (float)(currentItem.cards[i].level - 1 + currentItem.speed) / 10f :
-                        (((float)currentItem.speed / 10)));
+                        (float)currentItem.speed / 10;
 
-                    baseStatBars[i].fillAmount = (((float)currentItem.speed / 10));
+                    baseStatBars[i].fillAmount = (float)currentItem.speed / 10;
                     break;
                 case 1:
                     statBars[i].fillAmount = currentItem.unlocked ?
                         (float)(currentItem.cards[i].level - 1 + currentItem.brakes) / 10f :
-                        (((float)currentItem.brakes / 10));
+                        (float)currentItem.brakes / 10;
 
-                    baseStatBars[i].fillAmount = (((float)currentItem.brakes / 10));
+                    baseStatBars[i].fillAmount = (float)currentItem.brakes / 10;
                     break;
                 case 2:
                     statBars[i].fillAmount = currentItem.unlocked ?
                         (float)(currentItem.cards[i].level - 1 + currentItem.accel) / 10f :
-                        (((float)currentItem.accel / 10));
+                        (float)currentItem.accel / 10;
 
-                    baseStatBars[i].fillAmount = (((float)currentItem.accel / 10));
+                    baseStatBars[i].fillAmount = (float)currentItem.accel / 10;
                     break;
             }
         }
